@@ -1,0 +1,190 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using BranoRex;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using XNALibrary;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BranoRex.Tests
+{
+    /// <summary>
+    /// Runs the real Game1 as Program does, with a component that plays a script: each yield is one
+    /// frame. Keys go in as SDL key events, pad buttons through an SDL virtual game controller.
+    /// </summary>
+    public class GameRun : GameComponent
+    {
+        const string Sdl = "libSDL2-2.0.so.0";
+        [DllImport(Sdl)] static extern int SDL_PushEvent(byte[] sdlEvent);
+        [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+        [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+        [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+
+        public const int A = 0, B = 1, X = 2, Y = 3, Back = 4, Start = 6;
+        public const int Up = 0x40000052, Down = 0x40000051, Left = 0x40000050, Right = 0x4000004F, Backspace = 8;
+
+        IEnumerator script;
+        IntPtr pad = IntPtr.Zero;
+        int padIndex = -1, frames;
+        public bool ScriptEnded;
+
+        GameRun(Game game, Func<GameRun, IEnumerable> script) : base(game)
+        {
+            this.script = script(this).GetEnumerator();
+        }
+
+        /// <summary>
+        /// Plays the script in a new game, trial unless told otherwise; the game exits when it ends.
+        /// </summary>
+        public static GameRun Play(Func<GameRun, IEnumerable> script, bool trial = true)
+        {
+            Guide.SimulateTrialMode = trial;
+            GameRun run;
+            using (Game1 game = new Game1())
+            {
+                run = new GameRun(game, script);
+                game.Components.Add(run);
+                game.Run();
+                run.Unplug();
+            }
+            Guide.SimulateTrialMode = true;
+            return run;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (++frames > 7200)
+                throw new TimeoutException("the script took more than 7200 frames");
+            if (!script.MoveNext())
+            {
+                ScriptEnded = true;
+                Game.Exit();
+            }
+        }
+
+        public static List<Screen> Current
+        {
+            get { return Field<List<Screen>>(GameManager.screens, "current"); }
+        }
+
+        public static Screen Top
+        {
+            get { return Current[Current.Count - 1]; }
+        }
+
+        public static Screen Named(string name)
+        {
+            return Field<Dictionary<string, Screen>>(GameManager.screens, "screens")[name];
+        }
+
+        public static Cue Song
+        {
+            get { return Field<Cue>(GameManager.audio, "song"); }
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        public static void SetField(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+        }
+
+        /// <summary>
+        /// An SDL key event: it reaches the keyboard state at the start of the next frame.
+        /// </summary>
+        public static void Key(int sym, bool down)
+        {
+            byte[] sdlEvent = new byte[56];
+            BitConverter.GetBytes(down ? 0x300 : 0x301).CopyTo(sdlEvent, 0);
+            sdlEvent[12] = (byte)(down ? 1 : 0);
+            BitConverter.GetBytes(sym).CopyTo(sdlEvent, 20);
+            SDL_PushEvent(sdlEvent);
+        }
+
+        public void Button(int button, bool down)
+        {
+            if (pad == IntPtr.Zero)
+            {
+                padIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+                pad = SDL_JoystickOpen(padIndex);
+            }
+            SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0));
+        }
+
+        void Unplug()
+        {
+            if (pad != IntPtr.Zero)
+                SDL_JoystickDetachVirtual(padIndex);
+        }
+
+        /// <summary>
+        /// Presses and releases a key: KeyPressed is true on the second frame.
+        /// </summary>
+        public static IEnumerable Tap(int sym)
+        {
+            Key(sym, true);
+            yield return null;
+            yield return null;
+            Key(sym, false);
+            yield return null;
+            yield return null;
+        }
+
+        public IEnumerable Press(int button)
+        {
+            Button(button, true);
+            yield return null;
+            yield return null;
+            Button(button, false);
+            yield return null;
+            yield return null;
+        }
+
+        /// <summary>
+        /// Waits until the condition holds, failing after the given number of frames.
+        /// </summary>
+        public static IEnumerable Until(Func<bool> condition, int frames = 600)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                Assert.True(i < frames, "condition not met in " + frames + " frames");
+                yield return null;
+            }
+        }
+
+        public static IEnumerable Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                yield return null;
+        }
+
+        /// <summary>
+        /// Waits until the named screen is on top and Active.
+        /// </summary>
+        public static IEnumerable Reach(string name)
+        {
+            return Until(() => Top.myName == name && Top.currentScreenState == ScreenState.Active);
+        }
+
+        /// <summary>
+        /// From the start to the main menu with the A key.
+        /// </summary>
+        public static IEnumerable ToMenu()
+        {
+            foreach (object frame in Reach("Title")) yield return frame;
+            foreach (object frame in Tap('a')) yield return frame;
+            foreach (object frame in Reach("MainMenu")) yield return frame;
+        }
+    }
+}
