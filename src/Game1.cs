@@ -67,6 +67,7 @@ namespace BranoRex
             GameManager.screens.AddScreen("CompanyIntro", new CompanyIntroScreen());
             GameManager.screens.AddScreen("StartSled", new StartSledding());
             GameManager.screens.AddScreen("Purchase", new PurchaseScreen());
+            GameManager.screens.AddScreen("SignIn", new SignInScreen());
             GameManager.screens.AddScreen("Credits", new CreditsScreen());
 
             // The screens are added before base.Initialize, which initializes the components.

@@ -61,11 +61,14 @@ namespace BranoRex
                 {
                     try
                     {
-                        // A second failure, such as the guide already being open, is ignored so
-                        // the screen keeps running.
+                        // When the sign-in guide cannot be shown either, the sign-in pop-up
+                        // tells the user instead.
                         Guide.ShowSignIn(1, true);
                     }
-                    catch { }
+                    catch
+                    {
+                        GameManager.screens.SwapScreen(myName, "SignIn");
+                    }
                 }
             }
             

@@ -197,12 +197,10 @@ namespace BranoRex
                     currGraphic = null;
                 else
                 {
-                    for (int i = 0; i < graphics.Count; i++)
+                    for (int i = graphics.Count - 1; i >= 0; i--)
                     {
                         if (graphics[i].CheckCollision(cursor.Position))
                         {
-                            // RemoveAt shifts later items down while i still advances, so the item
-                            // after a removed one is not checked on that press.
                             graphics.RemoveAt(i);
                         }
                     }
@@ -212,7 +210,7 @@ namespace BranoRex
             if (GameManager.input.KeyPressed(Keys.R))
             {
                 if (currGraphic != null)
-                    currGraphic.Rotate(MathHelper.ToDegrees(90f));
+                    currGraphic.Rotate(MathHelper.ToRadians(90f));
             }
 
             if (GameManager.input.KeyPressed(Keys.O))
