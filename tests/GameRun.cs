@@ -7,6 +7,7 @@ using BranoRex;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XNALibrary;
 using Xunit;
@@ -27,6 +28,7 @@ namespace BranoRex.Tests
         [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int deviceIndex);
         [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
         [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
 
         public const int A = 0, B = 1, X = 2, Y = 3, Back = 4, Start = 6;
         public const int Up = 0x40000052, Down = 0x40000051, Left = 0x40000050, Right = 0x4000004F, Backspace = 8;
@@ -52,11 +54,28 @@ namespace BranoRex.Tests
             {
                 run = new GameRun(game, script);
                 game.Components.Add(run);
-                game.Run();
-                run.Unplug();
+                try
+                {
+                    game.Run();
+                }
+                finally
+                {
+                    run.Unplug();
+                    Guide.SimulateTrialMode = true;
+                }
             }
-            Guide.SimulateTrialMode = true;
+            // MonoGame is not made to run a second game in one process: it queues the game's GL
+            // context for deletion by the next run loop, the next test's, after SDL has quit (that
+            // crashes), and it closes OpenAL but still takes the sound system as started.
+            ((IList)Static(typeof(GraphicsDevice), "_disposeContexts").GetValue(null)).Clear();
+            FieldInfo sound = Static(typeof(SoundEffect), "_systemState");
+            sound.SetValue(null, Enum.Parse(sound.FieldType, "NotInitialized"));
             return run;
+        }
+
+        static FieldInfo Static(Type type, string name)
+        {
+            return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
         }
 
         public override void Update(GameTime gameTime)
@@ -90,6 +109,15 @@ namespace BranoRex.Tests
             get { return Field<Cue>(GameManager.audio, "song"); }
         }
 
+        /// <summary>
+        /// Whether the audio engine is playing a cue of that name.
+        /// </summary>
+        public static bool Sounding(string cue)
+        {
+            AudioEngine engine = Field<AudioEngine>(GameManager.audio, "engine");
+            return Field<List<Cue>>(engine, "ActiveCues").Exists(c => c.Name == cue && c.IsPlaying);
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
@@ -112,14 +140,30 @@ namespace BranoRex.Tests
             SDL_PushEvent(sdlEvent);
         }
 
-        public void Button(int button, bool down)
+        /// <summary>
+        /// The virtual pad, plugged in on first use: it is pad One from the next frame on.
+        /// </summary>
+        IntPtr Pad()
         {
             if (pad == IntPtr.Zero)
             {
                 padIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
                 pad = SDL_JoystickOpen(padIndex);
             }
-            SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0));
+            return pad;
+        }
+
+        public void Button(int button, bool down)
+        {
+            SDL_JoystickSetVirtualButton(Pad(), button, (byte)(down ? 1 : 0));
+        }
+
+        /// <summary>
+        /// Axis 0 is the left stick's X, 1 its Y (SDL's grows downward).
+        /// </summary>
+        public void Axis(int axis, short value)
+        {
+            SDL_JoystickSetVirtualAxis(Pad(), axis, value);
         }
 
         void Unplug()
@@ -178,13 +222,22 @@ namespace BranoRex.Tests
         }
 
         /// <summary>
-        /// From the start to the main menu with the A key.
+        /// From the start to the main menu with the A key, or the pad's A, making it the player.
         /// </summary>
-        public static IEnumerable ToMenu()
+        public IEnumerable ToMenu(bool pad = false)
         {
             foreach (object frame in Reach("Title")) yield return frame;
-            foreach (object frame in Tap('a')) yield return frame;
+            foreach (object frame in pad ? Press(A) : Tap('a')) yield return frame;
             foreach (object frame in Reach("MainMenu")) yield return frame;
+        }
+
+        /// <summary>
+        /// Steers with the Left and Right keys until the sprite's X is near the target's.
+        /// </summary>
+        public static void Steer(float x, float target)
+        {
+            Key(Left, x > target + 8);
+            Key(Right, x < target - 8);
         }
     }
 }

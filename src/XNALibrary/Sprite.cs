@@ -132,9 +132,9 @@ namespace XNALibrary
             if (fps <= 0 || loopNumber == 0)
                 return;
             frameTime += gameTime.ElapsedGameTime.TotalSeconds;
-            while (frameTime >= 1 / fps && loopNumber != 0)
+            while (frameTime >= 1.0 / fps && loopNumber != 0)
             {
-                frameTime -= 1 / fps;
+                frameTime -= 1.0 / fps;
                 if (currFrame < frameCount - 1)
                     currFrame++;
                 else if (loopNumber < 0 || --loopNumber > 0)
