@@ -42,8 +42,7 @@ namespace XNALibrary
 
         public void Update()
         {
-            if (engine != null)
-                engine.Update();
+            engine.Update();
         }
     }
 }
