@@ -209,7 +209,7 @@ namespace BranoRex.Tests
                 for (int i = 0; Top.myName != "Flip"; i++)
                 {
                     Assert.True(i < 2400, "no rock reached the sled");
-                    Rock nearest = Field<List<Rock>>(first, "rocks").OrderBy(rock => -rock.Position.Y).FirstOrDefault();
+                    Rock nearest = Field<List<Rock>>(first, "rocks").Where(rock => rock.Position.Y < 700).OrderBy(rock => -rock.Position.Y).FirstOrDefault();
                     if (nearest != null)
                         Steer(sled.Position.X, lanes[(int)Field<Rock.RockState>(nearest, "myState")]);
                     yield return null;
@@ -255,18 +255,21 @@ namespace BranoRex.Tests
                 Sprite bowl = Field<Sprite>(game, "bowl");
                 List<Sprite> flakes = Field<List<Sprite>>(game, "snowFlakes");
                 Sprite target = null;
+                List<Sprite> before = null;
                 for (int i = 0; Field<int>(game, "score") == 0; i++)
                 {
+                    before = new List<Sprite>(flakes);
                     Assert.True(i < 2400, "no flake was caught");
-                    target = flakes.Where(flake => flake.Position.X > 70 && flake.Position.X < 1130 && flake.Position.Y < 500)
-                        .OrderBy(flake => -flake.Position.Y).FirstOrDefault() ?? target;
+                    if (target == null || !flakes.Contains(target) || target.Position.Y > 565)
+                        target = flakes.Where(flake => flake.Position.X > 70 && flake.Position.X < 1130 && flake.Position.Y < 495)
+                            .OrderBy(flake => -flake.Position.Y).FirstOrDefault();
                     if (target != null)
                         Steer(bowl.Position.X, target.Position.X + 35);
                     yield return null;
                 }
                 Steer(0, 0);
-                Assert.DoesNotContain(target, flakes);
-                Assert.Equal(points[target.AssetName], Field<int>(game, "score"));
+                Sprite caught = before.Single(flake => !flakes.Contains(flake) && flake.Position.Y < 750);
+                Assert.Equal(points[caught.AssetName], Field<int>(game, "score"));
                 Assert.True(Sounding("Magic Wand"));
 
                 game.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(120)));
