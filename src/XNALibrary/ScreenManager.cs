@@ -25,7 +25,6 @@ namespace XNALibrary
         {
             screenWidth = graphics.PreferredBackBufferWidth;
             screenHeight = graphics.PreferredBackBufferHeight;
-            safeArea = new Rectangle(0, 0, screenWidth, screenHeight);
         }
 
         public void AddScreen(string name, Screen screen)
