@@ -49,27 +49,26 @@ namespace BranoRex.Tests
         public static GameRun Play(Func<GameRun, IEnumerable> script, bool trial = true)
         {
             Guide.SimulateTrialMode = trial;
-            GameRun run;
-            using (Game1 game = new Game1())
+            Game1 game = new Game1();
+            GameRun run = new GameRun(game, script);
+            game.Components.Add(run);
+            try
             {
-                run = new GameRun(game, script);
-                game.Components.Add(run);
-                try
-                {
-                    game.Run();
-                }
-                finally
-                {
-                    run.Unplug();
-                    Guide.SimulateTrialMode = true;
-                }
+                game.Run();
             }
-            // MonoGame is not made to run a second game in one process: it queues the game's GL
-            // context for deletion by the next run loop, the next test's, after SDL has quit (that
-            // crashes), and it closes OpenAL but still takes the sound system as started.
-            ((IList)Static(typeof(GraphicsDevice), "_disposeContexts").GetValue(null)).Clear();
-            FieldInfo sound = Static(typeof(SoundEffect), "_systemState");
-            sound.SetValue(null, Enum.Parse(sound.FieldType, "NotInitialized"));
+            finally
+            {
+                // Also when the script fails, so that the next test's game can run.
+                run.Unplug();
+                game.Dispose();
+                Guide.SimulateTrialMode = true;
+                // MonoGame is not made to run a second game in one process: it queues the game's GL
+                // context for deletion by the next run loop, the next test's, after SDL has quit (that
+                // crashes), and it closes OpenAL but still takes the sound system as started.
+                ((IList)Static(typeof(GraphicsDevice), "_disposeContexts").GetValue(null)).Clear();
+                FieldInfo sound = Static(typeof(SoundEffect), "_systemState");
+                sound.SetValue(null, Enum.Parse(sound.FieldType, "NotInitialized"));
+            }
             return run;
         }
 
@@ -129,7 +128,8 @@ namespace BranoRex.Tests
         }
 
         /// <summary>
-        /// An SDL key event: it reaches the keyboard state at the start of the next frame.
+        /// An SDL key event: it reaches the keyboard state when the game next reads SDL's events, once a
+        /// tick, which may run several frames.
         /// </summary>
         public static void Key(int sym, bool down)
         {
@@ -173,26 +173,33 @@ namespace BranoRex.Tests
         }
 
         /// <summary>
-        /// Presses and releases a key: KeyPressed is true on the second frame.
+        /// Presses a key until the game's input has read it down, holds it for the given number of
+        /// frames, then releases it until the game's input has read it up. A late frame runs several
+        /// updates on one read of SDL's events, so counting frames could let the game miss the key.
         /// </summary>
-        public static IEnumerable Tap(int sym)
+        public static IEnumerable Tap(int sym, int frames = 0)
         {
-            Key(sym, true);
-            yield return null;
-            yield return null;
-            Key(sym, false);
-            yield return null;
-            yield return null;
+            Keys key = sym == Backspace ? Keys.Back : sym == Up ? Keys.Up : sym == Down ? Keys.Down
+                : sym == Left ? Keys.Left : sym == Right ? Keys.Right : Keys.A + (sym - 'a');
+            return Hold(down => Key(sym, down), () => GameManager.input.IsKeyDown(key), frames);
         }
 
+        /// <summary>
+        /// The same with a button of the virtual pad, pad One.
+        /// </summary>
         public IEnumerable Press(int button)
         {
-            Button(button, true);
-            yield return null;
-            yield return null;
-            Button(button, false);
-            yield return null;
-            yield return null;
+            Buttons[] buttons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start };
+            return Hold(down => Button(button, down), () => GameManager.input.IsButtonDown(PlayerIndex.One, buttons[button]), 0);
+        }
+
+        static IEnumerable Hold(Action<bool> push, Func<bool> isDown, int frames)
+        {
+            push(true);
+            foreach (object frame in Until(isDown)) yield return frame;
+            foreach (object frame in Frames(frames)) yield return frame;
+            push(false);
+            foreach (object frame in Until(() => !isDown())) yield return frame;
         }
 
         /// <summary>

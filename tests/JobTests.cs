@@ -160,10 +160,7 @@ namespace BranoRex.Tests
                 Func<Sprite> pose = () => Field<Sprite>(skating, "boyTexture");
                 Sprite side = Field<Sprite>(skating, "boySkating");
 
-                Key(GameRun.Right, true);
-                foreach (object f in Frames(20)) yield return f;
-                Key(GameRun.Right, false);
-                foreach (object f in Frames(3)) yield return f;
+                foreach (object f in Tap(GameRun.Right, 20)) yield return f;
                 Assert.True(boy().X > 660);
                 Assert.Same(side, pose());
                 Assert.Equal(SpriteEffects.None, side.Effect);
