@@ -76,9 +76,8 @@ namespace BranoRex
                 hasLooped = true;
             }
 
-            // Also true on the frame before the video starts, while State still reads Stopped; the
-            // swap then depends on the screen manager.
-            if (currentScreenState == ScreenState.Active && player.State == MediaState.Stopped)
+            // Swaps to the title once the video has played and stopped.
+            if (currentScreenState == ScreenState.Active && player.State == MediaState.Stopped && hasLooped)
             {
                 GameManager.screens.SwapScreen("CompanyIntro", "Title", "CompanyIntro");
             }

@@ -227,7 +227,7 @@ namespace BranoRex
 
             // The bowl is drawn after the flakes so they pass behind the hands, with bowlBack
             // drawn first for the far rim.
-            bowl.Draw(spriteBatch);
+            bowl.Draw(spriteBatch, Color.White * transitionPosition);
 
             GameManager.gameText["Hobo"].Draw("Time: ", new Vector2(1075, 570), Color.Black * transitionPosition, 0f, Text.Justification.Left);
             GameManager.gameText["Hobo"].Draw(String.Format("{0:D2}:{1:D2}", timer.Minutes, timer.Seconds), new Vector2(1100, 570), Color.Black * transitionPosition, 0f, Text.Justification.Center);

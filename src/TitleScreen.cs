@@ -61,6 +61,7 @@ namespace BranoRex
                         // Every later screen reads GameManager.player.Index, so this choice
                         // decides which pad controls the rest of the game.
                         GameManager.player.Index = (PlayerIndex)i;
+                        break;
                     }
 
                 base.HandleInput();

@@ -37,6 +37,7 @@ namespace BranoRex.Tests
                 foreach (object f in Tap('a')) yield return f;
                 foreach (object f in Reach("MainMenu")) yield return f;
                 Assert.DoesNotContain(Current, s => s.myName == "Title");
+                Assert.Equal(PlayerIndex.One, GameManager.player.Index);
             }
             Assert.True(run.ScriptEnded);
         }
