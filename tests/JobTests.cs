@@ -19,7 +19,7 @@ namespace BranoRex.Tests
         const Microsoft.Xna.Framework.Media.MediaState Playing = Microsoft.Xna.Framework.Media.MediaState.Playing;
 
         [Fact]
-        public void J1_J2_IntroPlaysThenTitleTakesAToTheMenu()
+        public void IntroPlaysThenTitleTakesAToTheMenu()
         {
             GameRun run = Play(r => Script());
 
@@ -43,7 +43,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J3_TrialMenuOffersPurchaseAndScene()
+        public void TrialMenuOffersPurchaseAndScene()
         {
             Play(r => Script(r));
 
@@ -67,7 +67,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J4_FullMenuTakesTheFirstOfTwoChoicesInOneFrame()
+        public void FullMenuTakesTheFirstOfTwoChoicesInOneFrame()
         {
             Play(r => Script(r), trial: false);
 
@@ -83,7 +83,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J5_SceneBuilderPlacesTintsTurnsFlipsAndDeletes()
+        public void SceneBuilderPlacesTintsTurnsFlipsAndDeletes()
         {
             Play(r => Script(r));
 
@@ -146,7 +146,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J6_SkatingMovesTurnsClampsAndSpins()
+        public void SkatingMovesTurnsClampsAndSpins()
         {
             Play(r => Script(r), trial: false);
 
@@ -189,7 +189,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J7_SleddingCrashFlipsAndTheRunEndsAtTheHouse()
+        public void SleddingCrashFlipsAndTheRunEndsAtTheHouse()
         {
             Play(r => Script(r), trial: false);
 
@@ -237,7 +237,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J8_SnowflakesScoreByColourUntilTheClockEnds()
+        public void SnowflakesScoreByColourUntilTheClockEnds()
         {
             Dictionary<string, int> points = new Dictionary<string, int> {
                 { "Snowflake//red", 1 }, { "Snowflake//blue", 2 }, { "Snowflake//green", 3 }, { "Snowflake//white", 4 } };
@@ -283,7 +283,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J9_ExitPopupReturnsToTheGameOrFadesItOutToTheMenu()
+        public void ExitPopupReturnsToTheGameOrFadesItOutToTheMenu()
         {
             Play(r => Script(r), trial: false);
 
@@ -316,7 +316,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J10_PurchaseFallsBackToSignInAndLeavesOncePaid()
+        public void PurchaseFallsBackToSignInAndLeavesOncePaid()
         {
             Play(r => Script(r));
 
@@ -337,7 +337,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J11_FinalExitBGoesBackToTheMenu()
+        public void FinalExitBGoesBackToTheMenu()
         {
             Play(r => Script(r));
 
@@ -354,7 +354,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J12_CreditsAEndsTheProgram()
+        public void CreditsAEndsTheProgram()
         {
             GameRun run = Play(r => Script(r));
 
@@ -372,7 +372,7 @@ namespace BranoRex.Tests
         }
 
         [Fact]
-        public void J13_ANewSongStopsTheOldOne()
+        public void ANewSongStopsTheOldOne()
         {
             Play(r => Script(r));
 
