@@ -59,7 +59,7 @@ namespace BranoRex
             
             // While exiting toward any screen but the one it covers, the covered screen fades out
             // with this pop-up.
-            if (!(currentScreenState != ScreenState.TransitionOff || toScreen == covering))
+            if (currentScreenState == ScreenState.TransitionOff && toScreen != covering)
             {
                 covering.SetTransitionPosition(transitionPosition);
             }

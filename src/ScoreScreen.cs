@@ -12,7 +12,7 @@ using XNALibrary;
 namespace BranoRex
 {
     /// <summary>
-    /// Popup over the sledding game; A returns to the main menu.
+    /// Popup over the snowflake game; A returns to the main menu.
     /// </summary>
     public class ScoreScreen : Screen
     {
@@ -54,7 +54,7 @@ namespace BranoRex
 
             // While fading out toward a screen other than the covered one, the covered screen
             // fades along with this popup.
-            if (currentScreenState == ScreenState.TransitionOff && (object)toScreen != (object)covering)
+            if (currentScreenState == ScreenState.TransitionOff && toScreen != covering)
             {
                 covering.SetTransitionPosition(transitionPosition);
             }
