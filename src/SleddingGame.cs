@@ -57,24 +57,15 @@ namespace BranoRex
             this.sled.LoadContent(GameManager.content);
             this.back.LoadContent(GameManager.content);
             // Nine separate copies are needed because each embankment keeps its own Scale.
-            Sprite emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
-            emb = Sprite.Copy(embankmentTexture);
-            embankments.Add(emb);
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
+            embankments.Add(Sprite.Copy(embankmentTexture));
             // The last embankment is the one ScaleEmbankments grows; each earlier one is half the
             // size of the next, e.g. 1, 0.5, 0.25 and so on.
             embankments[8].Scale = Vector2.One;
